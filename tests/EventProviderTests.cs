@@ -73,7 +73,9 @@ namespace jalnoZa.Tests
             Assert.Equal(8, this.Refund().Count);
 
             this.m_Events.PrintTerminalData -= a;
-            Assert.All(this.Refund(), call => Assert.StartsWith("b:", call));
+            List<string> calls = this.Refund();
+            Assert.Equal(4, calls.Count);
+            Assert.All(calls, call => Assert.StartsWith("b:", call));
         }
 
         [Fact]
