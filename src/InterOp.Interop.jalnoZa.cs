@@ -182,7 +182,7 @@ namespace jalnoZa
         private void Init()
         {
             IConnectionPoint connectionPoint = null;
-            Guid eventsGuid = new Guid(new byte[] { 0xDC, 0x98, 0xC4, 0xD8, 0x0E, 0x97, 0xD6, 0x41, 0x8B, 0x07, 0xCB, 0x3E, 0x85, 0xA6, 0x83, 0x0D });
+            Guid eventsGuid = typeof(_ImacxZVTTerminalEvents).GUID;
             // FindConnectionPoint asks the terminal object for the outgoing interface identified
             // by this GUID; if the object has no such point the COM call fails and the event add
             // throws before any sink is created.
