@@ -181,13 +181,11 @@ namespace jalnoZa
 
         private void Init()
         {
-            IConnectionPoint connectionPoint = null;
             Guid eventsGuid = typeof(_ImacxZVTTerminalEvents).GUID;
             // FindConnectionPoint asks the terminal object for the outgoing interface identified
             // by this GUID; if the object has no such point the COM call fails and the event add
             // throws before any sink is created.
-            this.m_ConnectionPointContainer.FindConnectionPoint(ref eventsGuid, out connectionPoint);
-            this.m_ConnectionPoint = connectionPoint;
+            this.m_ConnectionPointContainer.FindConnectionPoint(ref eventsGuid, out this.m_ConnectionPoint);
             // The sink list is recreated here, so it is non-null exactly while a connection point
             // is held.
             this.m_aEventSinkHelpers = new ArrayList();
@@ -209,12 +207,10 @@ namespace jalnoZa
                         this.Init();
                     }
                     _ImacxZVTTerminalEvents_SinkHelper sinkHelper = new _ImacxZVTTerminalEvents_SinkHelper();
-                    int cookie = 0;
                     // Every handler added gets its own sink and its own Advise call, so the
                     // terminal calls back once per handler; the cookie returned here is the only
                     // key Unadvise accepts later.
-                    this.m_ConnectionPoint.Advise(sinkHelper, out cookie);
-                    sinkHelper.m_dwCookie = cookie;
+                    this.m_ConnectionPoint.Advise(sinkHelper, out sinkHelper.m_dwCookie);
                     sinkHelper.m_PrintTerminalDataDelegate = value;
                     this.m_aEventSinkHelpers.Add(sinkHelper);
                 }
@@ -268,9 +264,7 @@ namespace jalnoZa
                         this.Init();
                     }
                     _ImacxZVTTerminalEvents_SinkHelper sinkHelper = new _ImacxZVTTerminalEvents_SinkHelper();
-                    int cookie = 0;
-                    this.m_ConnectionPoint.Advise(sinkHelper, out cookie);
-                    sinkHelper.m_dwCookie = cookie;
+                    this.m_ConnectionPoint.Advise(sinkHelper, out sinkHelper.m_dwCookie);
                     sinkHelper.m_NotifyIntermediateStatusDelegate = value;
                     this.m_aEventSinkHelpers.Add(sinkHelper);
                 }
